@@ -18,10 +18,22 @@ public class CameraManager : MonoBehaviour
 
     void Start()
     {
+        // initPos becomes the camera's offset from the car at its start, in the car's frame.
+        Transform car = MainManager.instance.gameManager.carManager.transform;
+        lookAt = car.rotation;
+        initPos = Quaternion.Inverse(lookAt) * (initPos - car.position);
     }
 
+    /// <summary>
+    /// Keeps the start offset from the car, turned with the car's heading (eased at rotateSpeed),
+    /// and looks at the car.
+    /// </summary>
     void FollowTarget()
     {
+        Transform car = MainManager.instance.gameManager.carManager.transform;
+        lookAt = Quaternion.Slerp(lookAt, car.rotation, Time.deltaTime * rotateSpeed);
+        transform.position = car.position + lookAt * initPos;
+        transform.LookAt(car.position);
     }
 
     /// <summary>

@@ -80,6 +80,8 @@ public class CarAttributes : MonoBehaviour
         // Tracking starts at point 2 so that the segment from point 1 to point 2 is the first one
         // followed.
         roadPointID = 2;
+        // The last run's target would hold the tracking back until the car passed it again.
+        pointToFollow = new Vector3(0f, 0f, 0f);
         transform.localEulerAngles = new Vector3(0f, 0f, 0f);
         transform.position = initCarPosition;
         initRotation = transform.localRotation;
