@@ -53,74 +53,68 @@ namespace GoogleMobileAds.Api
         public void Hide() => Visible = false;
     }
 
-    public class InterstitialAd
+    // What an interstitial and a reward video share: loading by ad unit id, the common events, and
+    // showing, which spends the ad before any event (the Closed handler may load the next one).
+    public abstract class FullScreenAd
+    {
+        private bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        protected void Load(string adUnitId)
+        {
+            loaded = !string.IsNullOrEmpty(adUnitId);
+            if (loaded)
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            else
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "empty ad unit id" });
+        }
+
+        public bool IsLoaded() => loaded;
+
+        public void Show()
+        {
+            if (!loaded)
+                return;
+            loaded = false;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            Showing();
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual void Showing() { }
+    }
+
+    public class InterstitialAd : FullScreenAd
     {
         private readonly string adUnitId;
-        private bool loaded;
 
         public InterstitialAd(string adUnitId)
         {
             this.adUnitId = adUnitId;
         }
 
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-
-        public void LoadAd(AdRequest request)
-        {
-            loaded = !string.IsNullOrEmpty(adUnitId);
-            if (loaded)
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "empty ad unit id" });
-        }
-
-        public bool IsLoaded() => loaded;
-
-        public void Show()
-        {
-            if (!loaded)
-                return;
-            loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
-        }
+        public void LoadAd(AdRequest request) => Load(adUnitId);
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : FullScreenAd
     {
         private static RewardBasedVideoAd instance;
-        private bool loaded;
 
         private RewardBasedVideoAd() { }
 
         public static RewardBasedVideoAd Instance => instance ?? (instance = new RewardBasedVideoAd());
 
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            loaded = !string.IsNullOrEmpty(adUnitId);
-            if (loaded)
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "empty ad unit id" });
-        }
+        public void LoadAd(AdRequest request, string adUnitId) => Load(adUnitId);
 
-        public bool IsLoaded() => loaded;
-
-        public void Show()
+        protected override void Showing()
         {
-            if (!loaded)
-                return;
-            // Spent before any event: the Closed handler loads the next ad at once.
-            loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdStarted?.Invoke(this, EventArgs.Empty);
             OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
         // Drops the singleton, so a fresh scene starts with no handlers.
