@@ -269,9 +269,9 @@ public class Scene
         p[14 + o].AddPillar1Right();
         p[16 + o].AddTree1Right();
         p[17 + o].AddPillar1Left();
-        p[30 + o].AddRoadBlockRight();
         p[24 + o].AddCowObstacleLeft();
         p[28 + o].AddStickmanRight();
+        p[30 + o].AddRoadBlockRight();
         p[32].AddPoliceman();
         p[36 + o].AddEnemyCar(1 + index * 2, 1);
         p[46 - o].AddEnemyCar(2 + index * 2, 2);
@@ -285,6 +285,15 @@ public class Scene
         return road;
     }
 
+    /// <summary>The run's road, which GameManager builds under itself; null on the title screen.</summary>
+    public Transform RoadsContainer()
+    {
+        for (int i = 0; i < gameManager.transform.childCount; i++)
+            if (gameManager.transform.GetChild(i).name == "RoadsContainer")
+                return gameManager.transform.GetChild(i);
+        return null;
+    }
+
     static string Shown(UIElement element, string name)
     {
         return element.gameObject.activeSelf ? " " + name : "";
@@ -293,10 +302,7 @@ public class Scene
     /// <summary>One line: state, score, time left, speed, car x and z, road, coins, best, plays, screens.</summary>
     public string Status()
     {
-        Transform container = null;
-        for (int i = 0; i < gameManager.transform.childCount; i++)
-            if (gameManager.transform.GetChild(i).name == "RoadsContainer")
-                container = gameManager.transform.GetChild(i);
+        Transform container = RoadsContainer();
         int pieces = 0;
         for (int i = 0; container != null && i < container.childCount; i++)
             if (container.GetChild(i).GetComponent<RoadCreator>() != null)

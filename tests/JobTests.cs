@@ -10,10 +10,10 @@ public class JobTests
 {
     Scene scene = Scene.Build();
 
-    GameObject Play()
+    Transform Play()
     {
         scene.Command("play");
-        return Roads(scene);
+        return scene.RoadsContainer();
     }
 
     [Fact]
@@ -27,10 +27,10 @@ public class JobTests
     [Fact]
     public void RunBuildsRoadAndMiddleLineAndCountsThePlay()
     {
-        GameObject roads = Play();
+        Transform roads = Play();
         Assert.Contains("state=running score=0 time=60 ", scene.Status());
         Assert.Contains("pieces=3 coins=0 high=0 plays=1 screens: in-game", scene.Status());
-        LineRenderer middle = Find(roads.transform, go => go.name == "MiddleLine").GetComponent<LineRenderer>();
+        LineRenderer middle = Find(roads, go => go.name == "MiddleLine").GetComponent<LineRenderer>();
         Assert.Equal(150, middle.positionCount);
         Assert.Equal(scene.gameManager.bezierPoints[149].transform.position, middle.GetPosition(149));
         Assert.Equal(new Vector3(0f, 0f, 1490f), middle.GetPosition(149));
