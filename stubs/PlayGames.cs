@@ -1,5 +1,6 @@
 // Stand-in for Google Play Games (GooglePlayGames): no game service here; sign-in succeeds once the
 // platform is activated, and scores are kept in memory by the same local board class as UnityEngine.Social.
+// Activate() makes it the platform behind UnityEngine.Social: one sign-in and one set of boards.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -29,6 +30,7 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Activate()
         {
             activated = true;
+            UnityEngine.Social.platform = Instance.local;
             return Instance;
         }
 

@@ -1,11 +1,12 @@
 // Stand-in for UnityEngine.Social and its local platform: no game service here; sign-in succeeds, and
-// each leaderboard keeps the best score of the one local player in memory.
+// each leaderboard keeps the best score of the one local player in memory. Once Play Games is
+// activated, Social works through its platform, as the plugin makes it the active one.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.SocialPlatforms
 {
-    // The local platform (user and boards), held by both Social and PlayGamesPlatform.
+    // A platform (user and boards): Social's own until Play Games is activated, then Play Games's.
     public class Local
     {
         private readonly Dictionary<string, long> best = new Dictionary<string, long>();
@@ -49,7 +50,7 @@ namespace UnityEngine
 {
     public static class Social
     {
-        private static SocialPlatforms.Local platform = new SocialPlatforms.Local();
+        internal static SocialPlatforms.Local platform = new SocialPlatforms.Local();
 
         public static SocialPlatforms.Local localUser => platform;
 

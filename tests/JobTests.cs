@@ -260,7 +260,24 @@ public class JobTests
     [Fact]
     public void LeaderboardIsShown()
     {
-        Assert.Contains("[leaderboard racingpixelcarleaderboard]", Printed(scene.main.leaderManager.ShowLeaderboards));
+        LeaderboardsManager leaders = scene.main.leaderManager;
+        void ShowsTheBestScore()
+        {
+            string shown = Printed(leaders.ShowLeaderboards);
+            Assert.Contains($"[leaderboard {Field<string>(leaders, "currentLeaderboardID")}] best {scene.main.saveManager.highScore.GetValue()}", shown);
+            Assert.DoesNotContain("no scores", shown);
+        }
+        Play();
+        scene.Command("gas 2");
+        scene.gameManager.SetGameOver();
+        ShowsTheBestScore();
+
+        Application.platform = RuntimePlatform.Android;
+        leaders.Init();
+        scene.Command("restart");
+        scene.Command("gas 4");
+        Assert.Contains("Leaderboard Posted", Printed(scene.gameManager.SetGameOver));
+        ShowsTheBestScore();
     }
 
     [Fact]
