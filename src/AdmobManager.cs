@@ -151,25 +151,23 @@ public class AdmobManager : MonoBehaviour
     /// </summary>
     public void ShowInterstitial()
     {
-        if (IsInterstitialLoaded())
+        if (IsInterstitialLoaded() && MainManager.instance.purchasesManager.GetPlayerPurchased() == 0)
         {
             if (Application.platform != RuntimePlatform.OSXEditor) 
                 AdGamePaused.paused = true;
 
-            if(MainManager.instance.purchasesManager.GetPlayerPurchased() == 0)
-                interstitial.Show();
+            interstitial.Show();
         }
     }
 
     public void ShowRewardVideo()
     {
-        if (IsRewardVideoLoaded())
+        if (IsRewardVideoLoaded() && MainManager.instance.purchasesManager.GetPlayerPurchased() == 0)
         {
             if (Application.platform != RuntimePlatform.OSXEditor) 
                 AdGamePaused.paused = true;
 
-            if(MainManager.instance.purchasesManager.GetPlayerPurchased() == 0)
-                rewardBasedVideo.Show();
+            rewardBasedVideo.Show();
         }
     }
 
@@ -218,8 +216,8 @@ public class AdmobManager : MonoBehaviour
     {
         if(MainManager.instance.purchasesManager.GetPlayerPurchased() == 0)
         {
-            // Only the first call creates and loads an interstitial. While the field is non-null,
-            // later calls do nothing.
+            // While the field is non-null, later calls do nothing. HandleInterstitialClosed drops
+            // the shown interstitial, so the next call creates and loads a new one.
             if (interstitial == null)
             {
                 interstitial = new InterstitialAd(currentInterstitialID);
@@ -288,6 +286,8 @@ public class AdmobManager : MonoBehaviour
 
         AdGamePaused.paused = false;
 
+        // An interstitial is shown only once.
+        interstitial = null;
         RequestInterstitial();
     }
 

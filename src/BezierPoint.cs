@@ -145,7 +145,7 @@ public class BezierPoint : MonoBehaviour {
         coinV.y = 1.0f;
 
         GameObject coinGameObj = new GameObject();
-        coinGameObj.gameObject.name = "Coin_Left";
+        coinGameObj.gameObject.name = "Coin_Right";
         coinGameObj.transform.parent = transform;
         coinGameObj.transform.localPosition = new Vector3(0, 0, 0);
         coinGameObj.transform.rotation = transform.rotation;

@@ -322,6 +322,8 @@ public class GameManager : MonoBehaviour
 
     public void DoCarEndTurn()
     {
+        // Releasing a turn button centres the steering, so the next press ramps up from 0 again.
+        hAxis = 0f;
         carManager.CarEndTurn();
     }
 

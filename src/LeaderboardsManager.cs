@@ -71,6 +71,11 @@ public class LeaderboardsManager : MonoBehaviour
                     }
                 });
             }
+            else
+            {
+                // Already signed in counts as success without a new sign-in.
+                loginSuccessful = true;
+            }
         }
         else
         {

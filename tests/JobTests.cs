@@ -272,7 +272,9 @@ public class JobTests
         scene.gameManager.SetGameOver();
         ShowsTheBestScore();
 
+        // The scene loaded again: a new manager, and the player is still signed in.
         Application.platform = RuntimePlatform.Android;
+        scene.main.leaderManager = leaders = scene.main.gameObject.AddComponent<LeaderboardsManager>();
         leaders.Init();
         scene.Command("restart");
         scene.Command("gas 4");
@@ -289,7 +291,7 @@ public class JobTests
         ads.ShowInterstitial();
         Assert.True(pausedWhileShown);
         Assert.False(AdGamePaused.paused);
-        Assert.False(ads.IsInterstitialLoaded());
+        Assert.True(ads.IsInterstitialLoaded());
 
         ads.RequestRewardBasedVideo();
         pausedWhileShown = false;
@@ -308,6 +310,8 @@ public class JobTests
         ads.ShowUnityAd();
         Assert.False(Field<BannerView>(ads, "bannerView").Visible);
         Assert.Equal(0, Advertisement.ShowCount);
+        ads.ShowInterstitial();
+        Assert.False(AdGamePaused.paused);
     }
 
     [Fact]

@@ -54,9 +54,10 @@ public class RuleTests
     public void TurnButtonsRampClampAndSnapBackFromTheOtherSide()
     {
         scene.Command("play");
-        scene.Command("left 0.25");
+        scene.ui.leftButton.StartPress();
+        Engine.Run(0.25f);
         Assert.Equal(-0.5f, Field<float>(scene.gameManager, "hAxis"), 4);
-        scene.Command("left 1");
+        Engine.Run(1f);
         Assert.Equal(-1f, Field<float>(scene.gameManager, "hAxis"));
         scene.ui.rightButton.StartPress();
         Engine.Frame(Frame);
