@@ -93,8 +93,7 @@ public class BezierPoint : MonoBehaviour {
     }
 
     private Vector3 GetRightVector() {
-        Vector3 retV = transform.right;
-        return retV;
+        return transform.right;
     }
 
     /// <summary>
@@ -183,19 +182,19 @@ public class BezierPoint : MonoBehaviour {
         // subtracted, so the margin pushes further out, not back in.
         treeV.x -= lineParent.roadCreator.roadWidth / 2 + tree.GetComponent<SideObstacle>().roadMargin;
 
-        GameObject secondObject1 = new GameObject();
-        secondObject1.gameObject.name = "Tree1_Left";
-        secondObject1.transform.parent = transform;
-        secondObject1.transform.localPosition = new Vector3(0, 0, 0);
-        secondObject1.transform.rotation = transform.rotation;
+        GameObject treeGameObj = new GameObject();
+        treeGameObj.gameObject.name = "Tree1_Left";
+        treeGameObj.transform.parent = transform;
+        treeGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        treeGameObj.transform.rotation = transform.rotation;
 
         // No rotation is set on the tree. Because reparenting keeps the world rotation, the tree
         // keeps the prefab's world rotation and does not turn with this point.
-        tree.transform.parent = secondObject1.transform;
+        tree.transform.parent = treeGameObj.transform;
         tree.transform.localPosition = treeV;
 
-        tree1Left = secondObject1;
-        leftObstacle = secondObject1;
+        tree1Left = treeGameObj;
+        leftObstacle = treeGameObj;
     }
 
     /// <summary>
@@ -218,17 +217,17 @@ public class BezierPoint : MonoBehaviour {
 
         treeV.x += lineParent.roadCreator.roadWidth / 2 + tree.GetComponent<SideObstacle>().roadMargin;
 
-        GameObject secondObject1 = new GameObject();
-        secondObject1.gameObject.name = "Tree1_Right";
-        secondObject1.transform.parent = transform;
-        secondObject1.transform.localPosition = new Vector3(0, 0, 0);
-        secondObject1.transform.rotation = transform.rotation;
+        GameObject treeGameObj = new GameObject();
+        treeGameObj.gameObject.name = "Tree1_Right";
+        treeGameObj.transform.parent = transform;
+        treeGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        treeGameObj.transform.rotation = transform.rotation;
 
-        tree.transform.parent = secondObject1.transform;
+        tree.transform.parent = treeGameObj.transform;
         tree.transform.localPosition = treeV;
 
-        tree1Right = secondObject1;
-        rightObstacle = secondObject1;
+        tree1Right = treeGameObj;
+        rightObstacle = treeGameObj;
     }
 
     public void DeleteTree1Right() {
@@ -249,17 +248,17 @@ public class BezierPoint : MonoBehaviour {
         Vector3 pillarV = new Vector3(0, 0.0f, 0);
         pillarV.x -= lineParent.roadCreator.roadWidth / 2 + pillar.GetComponent<SideObstacle>().roadMargin;
 
-        GameObject secondObject1 = new GameObject();
-        secondObject1.gameObject.name = "Pillar1_Left";
-        secondObject1.transform.parent = transform;
-        secondObject1.transform.localPosition = new Vector3(0, 0, 0);
-        secondObject1.transform.rotation = transform.rotation;
+        GameObject pillarGameObj = new GameObject();
+        pillarGameObj.gameObject.name = "Pillar1_Left";
+        pillarGameObj.transform.parent = transform;
+        pillarGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        pillarGameObj.transform.rotation = transform.rotation;
 
-        pillar.transform.parent = secondObject1.transform;
+        pillar.transform.parent = pillarGameObj.transform;
         pillar.transform.localPosition = pillarV;
 
-        pillar1Left = secondObject1;
-        leftObstacle = secondObject1;
+        pillar1Left = pillarGameObj;
+        leftObstacle = pillarGameObj;
     }
 
     public void DeletePillar1Left() {
@@ -277,19 +276,19 @@ public class BezierPoint : MonoBehaviour {
 
         pillarV.x += lineParent.roadCreator.roadWidth / 2 + pillar.GetComponent<SideObstacle>().roadMargin;
 
-        GameObject secondObject1 = new GameObject();
-        secondObject1.gameObject.name = "Pillar1_Right";
-        secondObject1.transform.parent = transform;
-        secondObject1.transform.localPosition = new Vector3(0, 0, 0);
-        secondObject1.transform.rotation = transform.rotation;
+        GameObject pillarGameObj = new GameObject();
+        pillarGameObj.gameObject.name = "Pillar1_Right";
+        pillarGameObj.transform.parent = transform;
+        pillarGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        pillarGameObj.transform.rotation = transform.rotation;
 
-        pillar.transform.parent = secondObject1.transform;
+        pillar.transform.parent = pillarGameObj.transform;
         pillar.transform.localPosition = pillarV;
         // Only the right pillar is turned 180 degrees about y. The left one keeps the prefab's
         // world rotation, like the trees.
         pillar.transform.localEulerAngles = new Vector3(0, 180, 0);
-        pillar1Right = secondObject1;
-        rightObstacle = secondObject1;
+        pillar1Right = pillarGameObj;
+        rightObstacle = pillarGameObj;
     }
 
     public void DeletePillar1Right() {
@@ -312,19 +311,19 @@ public class BezierPoint : MonoBehaviour {
         Vector3 roadBlockV = new Vector3(0, 0.0f, 0);
         roadBlockV.x -= lineParent.roadCreator.roadWidth / 4 + roadBlockObj.GetComponent<SideObstacle>().roadMargin;
 
-        GameObject road = new GameObject();
-        road.gameObject.name = "RoadBlock_Left";
-        road.transform.parent = transform;
-        road.transform.localPosition = new Vector3(0, 0, 0);
-        road.transform.rotation = transform.rotation;
+        GameObject roadBlockGameObj = new GameObject();
+        roadBlockGameObj.gameObject.name = "RoadBlock_Left";
+        roadBlockGameObj.transform.parent = transform;
+        roadBlockGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        roadBlockGameObj.transform.rotation = transform.rotation;
 
-        roadBlockObj.transform.parent = road.transform;
+        roadBlockObj.transform.parent = roadBlockGameObj.transform;
         roadBlockObj.transform.localPosition = roadBlockV;
         // The same fixed Euler turn is used on both sides, so the prefab's axes decide how the
         // block faces the lane.
         roadBlockObj.transform.localEulerAngles = new Vector3(90, -90, -90);
-        roadBlock = road;
-        leftRoadObstacle = road;
+        roadBlock = roadBlockGameObj;
+        leftRoadObstacle = roadBlockGameObj;
     }
 
     /// <summary>
@@ -345,17 +344,17 @@ public class BezierPoint : MonoBehaviour {
         Vector3 roadBlockV = new Vector3(0, 0.0f, 0);
         roadBlockV.x += lineParent.roadCreator.roadWidth / 4 + roadBlockObj.GetComponent<SideObstacle>().roadMargin;
 
-        GameObject road = new GameObject();
-        road.gameObject.name = "RoadBlock_Right";
-        road.transform.parent = transform;
-        road.transform.localPosition = new Vector3(0, 0, 0);
-        road.transform.rotation = transform.rotation;
+        GameObject roadBlockGameObj = new GameObject();
+        roadBlockGameObj.gameObject.name = "RoadBlock_Right";
+        roadBlockGameObj.transform.parent = transform;
+        roadBlockGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        roadBlockGameObj.transform.rotation = transform.rotation;
 
-        roadBlockObj.transform.parent = road.transform;
+        roadBlockObj.transform.parent = roadBlockGameObj.transform;
         roadBlockObj.transform.localPosition = roadBlockV;
         roadBlockObj.transform.localEulerAngles = new Vector3(90, -90, -90);
-        roadBlock = road;
-        rightRoadObstacle = road;
+        roadBlock = roadBlockGameObj;
+        rightRoadObstacle = roadBlockGameObj;
     }
 
     /// <summary>
@@ -436,8 +435,8 @@ public class BezierPoint : MonoBehaviour {
         }
 
         GameObject policeObj = Instantiate(lineParent.roadCreator.policeObstacle);
-        Vector3 cowV = new Vector3(0, 0.0f, 0);
-        cowV.x += lineParent.roadCreator.roadWidth / 4;
+        Vector3 policeV = new Vector3(0, 0.0f, 0);
+        policeV.x += lineParent.roadCreator.roadWidth / 4;
 
         GameObject police = new GameObject();
         police.gameObject.name = "Policeman";
@@ -447,9 +446,9 @@ public class BezierPoint : MonoBehaviour {
 
         policeObj.transform.parent = police.transform;
         if (policeObj.GetComponent<SideObstacle>().useObstacleY) {
-            cowV.y = policeObj.GetComponent<SideObstacle>().obstacleY;
+            policeV.y = policeObj.GetComponent<SideObstacle>().obstacleY;
         }
-        policeObj.transform.localPosition = cowV;
+        policeObj.transform.localPosition = policeV;
         policeObj.transform.localEulerAngles = new Vector3(0, 0, 0);
         policeman = police;
         rightRoadObstacle = police;
@@ -471,8 +470,8 @@ public class BezierPoint : MonoBehaviour {
         }
 
         GameObject stickMan = Instantiate(lineParent.roadCreator.stickmanObstacle);
-        Vector3 cowV = new Vector3(0, 0.0f, 0);
-        cowV.x -= lineParent.roadCreator.roadWidth / 2 + stickMan.GetComponent<SideObstacle>().roadMargin;
+        Vector3 stickmanV = new Vector3(0, 0.0f, 0);
+        stickmanV.x -= lineParent.roadCreator.roadWidth / 2 + stickMan.GetComponent<SideObstacle>().roadMargin;
 
         GameObject stickmanGameObj = new GameObject();
         stickmanGameObj.gameObject.name = "Stickman";
@@ -482,9 +481,9 @@ public class BezierPoint : MonoBehaviour {
 
         stickMan.transform.parent = stickmanGameObj.transform;
         if (stickMan.GetComponent<SideObstacle>().useObstacleY) {
-            cowV.y = stickMan.GetComponent<SideObstacle>().obstacleY;
+            stickmanV.y = stickMan.GetComponent<SideObstacle>().obstacleY;
         }
-        stickMan.transform.localPosition = cowV;
+        stickMan.transform.localPosition = stickmanV;
         stickMan.transform.localEulerAngles = new Vector3(0, 0, 0);
         this.stickman = stickmanGameObj;
         leftRoadObstacle = stickmanGameObj;
@@ -496,8 +495,8 @@ public class BezierPoint : MonoBehaviour {
         }
 
         GameObject stickMan = Instantiate(lineParent.roadCreator.stickmanObstacle);
-        Vector3 cowV = new Vector3(0, 0.0f, 0);
-        cowV.x += lineParent.roadCreator.roadWidth / 2 + stickMan.GetComponent<SideObstacle>().roadMargin;
+        Vector3 stickmanV = new Vector3(0, 0.0f, 0);
+        stickmanV.x += lineParent.roadCreator.roadWidth / 2 + stickMan.GetComponent<SideObstacle>().roadMargin;
 
         GameObject stickmanGameObj = new GameObject();
         stickmanGameObj.gameObject.name = "Stickman";
@@ -507,9 +506,9 @@ public class BezierPoint : MonoBehaviour {
 
         stickMan.transform.parent = stickmanGameObj.transform;
         if (stickMan.GetComponent<SideObstacle>().useObstacleY) {
-            cowV.y = stickMan.GetComponent<SideObstacle>().obstacleY;
+            stickmanV.y = stickMan.GetComponent<SideObstacle>().obstacleY;
         }
-        stickMan.transform.localPosition = cowV;
+        stickMan.transform.localPosition = stickmanV;
         // The stickman has the opposite facing to the cow: the right one is turned 180 degrees and
         // the left one is not.
         stickMan.transform.localEulerAngles = new Vector3(0, 180, 0);
@@ -606,18 +605,18 @@ public class BezierPoint : MonoBehaviour {
                 break;
         }
 
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
+        Vector3 enemyV = new Vector3(0, 0.0f, 0);
         // Vehicle height comes from the prefab's EnemyCar.carY, not from a fixed lift like the
         // coin's.
-        ambulanceV.y = enemyGameObj.GetComponent<EnemyCar>().carY;
+        enemyV.y = enemyGameObj.GetComponent<EnemyCar>().carY;
         if (roadSide == 1) {
-            ambulanceV.x -= lineParent.roadCreator.roadWidth / 4;
+            enemyV.x -= lineParent.roadCreator.roadWidth / 4;
         } else {
-            ambulanceV.x += lineParent.roadCreator.roadWidth / 4;
+            enemyV.x += lineParent.roadCreator.roadWidth / 4;
         }
         // Parent before setting the local offset, for the same reason as with the coins.
         enemyGameObj.transform.parent = carEnemyObj.transform;
-        enemyGameObj.transform.localPosition = ambulanceV;
+        enemyGameObj.transform.localPosition = enemyV;
         // Every vehicle is turned 180 degrees about y in both lanes, so all of them face opposite
         // this point's forward axis.
         enemyGameObj.transform.localEulerAngles = new Vector3(0, 180, 0);
@@ -698,26 +697,26 @@ public class BezierPoint : MonoBehaviour {
         if (leftRoadObstacle != null) {
             DestroyImmediate(leftRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.busEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x -= lineParent.roadCreator.roadWidth / 4;
+        GameObject bus = Instantiate(lineParent.roadCreator.busEnemy);
+        Vector3 busV = new Vector3(0, 0.0f, 0);
+        busV.y = bus.GetComponent<EnemyCar>().carY;
+        busV.x -= lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Bus_Left";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject busGameObj = new GameObject();
+        busGameObj.gameObject.name = "Bus_Left";
+        busGameObj.transform.parent = transform;
+        busGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        busGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        bus.transform.parent = busGameObj.transform;
+        bus.transform.localPosition = busV;
+        bus.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        bus.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        busEnemy = ambulanceGameObj;
+        busEnemy = busGameObj;
 
-        leftRoadObstacle = ambulanceGameObj;
+        leftRoadObstacle = busGameObj;
     }
 
     /// <summary>
@@ -737,26 +736,26 @@ public class BezierPoint : MonoBehaviour {
         if (rightRoadObstacle != null) {
             DestroyImmediate(rightRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.busEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x += lineParent.roadCreator.roadWidth / 4;
+        GameObject bus = Instantiate(lineParent.roadCreator.busEnemy);
+        Vector3 busV = new Vector3(0, 0.0f, 0);
+        busV.y = bus.GetComponent<EnemyCar>().carY;
+        busV.x += lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Bus_Right";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject busGameObj = new GameObject();
+        busGameObj.gameObject.name = "Bus_Right";
+        busGameObj.transform.parent = transform;
+        busGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        busGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        bus.transform.parent = busGameObj.transform;
+        bus.transform.localPosition = busV;
+        bus.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        bus.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        busEnemy = ambulanceGameObj;
+        busEnemy = busGameObj;
 
-        rightRoadObstacle = ambulanceGameObj;
+        rightRoadObstacle = busGameObj;
     }
 
     /// <summary>
@@ -775,52 +774,52 @@ public class BezierPoint : MonoBehaviour {
         if (leftRoadObstacle != null) {
             DestroyImmediate(leftRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.carEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x -= lineParent.roadCreator.roadWidth / 4;
+        GameObject car = Instantiate(lineParent.roadCreator.carEnemy);
+        Vector3 carV = new Vector3(0, 0.0f, 0);
+        carV.y = car.GetComponent<EnemyCar>().carY;
+        carV.x -= lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Car_Left";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject carGameObj = new GameObject();
+        carGameObj.gameObject.name = "Car_Left";
+        carGameObj.transform.parent = transform;
+        carGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        carGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        car.transform.parent = carGameObj.transform;
+        car.transform.localPosition = carV;
+        car.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        car.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        carEnemy = ambulanceGameObj;
+        carEnemy = carGameObj;
 
-        leftRoadObstacle = ambulanceGameObj;
+        leftRoadObstacle = carGameObj;
     }
 
     public void AddCarRight() {
         if (rightRoadObstacle != null) {
             DestroyImmediate(rightRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.carEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x += lineParent.roadCreator.roadWidth / 4;
+        GameObject car = Instantiate(lineParent.roadCreator.carEnemy);
+        Vector3 carV = new Vector3(0, 0.0f, 0);
+        carV.y = car.GetComponent<EnemyCar>().carY;
+        carV.x += lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Car_Right";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject carGameObj = new GameObject();
+        carGameObj.gameObject.name = "Car_Right";
+        carGameObj.transform.parent = transform;
+        carGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        carGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        car.transform.parent = carGameObj.transform;
+        car.transform.localPosition = carV;
+        car.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        car.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        carEnemy = ambulanceGameObj;
+        carEnemy = carGameObj;
 
-        rightRoadObstacle = ambulanceGameObj;
+        rightRoadObstacle = carGameObj;
     }
 
     /// <summary>
@@ -839,52 +838,52 @@ public class BezierPoint : MonoBehaviour {
         if (leftRoadObstacle != null) {
             DestroyImmediate(leftRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.containerEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x -= lineParent.roadCreator.roadWidth / 4;
+        GameObject container = Instantiate(lineParent.roadCreator.containerEnemy);
+        Vector3 containerV = new Vector3(0, 0.0f, 0);
+        containerV.y = container.GetComponent<EnemyCar>().carY;
+        containerV.x -= lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Container_Left";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject containerGameObj = new GameObject();
+        containerGameObj.gameObject.name = "Container_Left";
+        containerGameObj.transform.parent = transform;
+        containerGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        containerGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        container.transform.parent = containerGameObj.transform;
+        container.transform.localPosition = containerV;
+        container.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        container.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        containerEnemy = ambulanceGameObj;
+        containerEnemy = containerGameObj;
 
-        leftRoadObstacle = ambulanceGameObj;
+        leftRoadObstacle = containerGameObj;
     }
 
     public void AddContainerRight() {
         if (rightRoadObstacle != null) {
             DestroyImmediate(rightRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.containerEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x += lineParent.roadCreator.roadWidth / 4;
+        GameObject container = Instantiate(lineParent.roadCreator.containerEnemy);
+        Vector3 containerV = new Vector3(0, 0.0f, 0);
+        containerV.y = container.GetComponent<EnemyCar>().carY;
+        containerV.x += lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Container_Right";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject containerGameObj = new GameObject();
+        containerGameObj.gameObject.name = "Container_Right";
+        containerGameObj.transform.parent = transform;
+        containerGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        containerGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        container.transform.parent = containerGameObj.transform;
+        container.transform.localPosition = containerV;
+        container.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        container.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        containerEnemy = ambulanceGameObj;
+        containerEnemy = containerGameObj;
 
-        rightRoadObstacle = ambulanceGameObj;
+        rightRoadObstacle = containerGameObj;
     }
 
     public void DeleteContainer() {
@@ -900,52 +899,52 @@ public class BezierPoint : MonoBehaviour {
         if (leftRoadObstacle != null) {
             DestroyImmediate(leftRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.suvEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x -= lineParent.roadCreator.roadWidth / 4;
+        GameObject suv = Instantiate(lineParent.roadCreator.suvEnemy);
+        Vector3 suvV = new Vector3(0, 0.0f, 0);
+        suvV.y = suv.GetComponent<EnemyCar>().carY;
+        suvV.x -= lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Suv_Left";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject suvGameObj = new GameObject();
+        suvGameObj.gameObject.name = "Suv_Left";
+        suvGameObj.transform.parent = transform;
+        suvGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        suvGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        suv.transform.parent = suvGameObj.transform;
+        suv.transform.localPosition = suvV;
+        suv.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        suv.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        suvEnemy = ambulanceGameObj;
+        suvEnemy = suvGameObj;
 
-        leftRoadObstacle = ambulanceGameObj;
+        leftRoadObstacle = suvGameObj;
     }
 
     public void AddSuvRight() {
         if (rightRoadObstacle != null) {
             DestroyImmediate(rightRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.suvEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x += lineParent.roadCreator.roadWidth / 4;
+        GameObject suv = Instantiate(lineParent.roadCreator.suvEnemy);
+        Vector3 suvV = new Vector3(0, 0.0f, 0);
+        suvV.y = suv.GetComponent<EnemyCar>().carY;
+        suvV.x += lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Suv_Right";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject suvGameObj = new GameObject();
+        suvGameObj.gameObject.name = "Suv_Right";
+        suvGameObj.transform.parent = transform;
+        suvGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        suvGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        suv.transform.parent = suvGameObj.transform;
+        suv.transform.localPosition = suvV;
+        suv.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        suv.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        suvEnemy = ambulanceGameObj;
+        suvEnemy = suvGameObj;
 
-        rightRoadObstacle = ambulanceGameObj;
+        rightRoadObstacle = suvGameObj;
     }
 
     public void DeleteSuv() {
@@ -961,26 +960,26 @@ public class BezierPoint : MonoBehaviour {
         if (leftRoadObstacle != null) {
             DestroyImmediate(leftRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.truckEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x -= lineParent.roadCreator.roadWidth / 4;
+        GameObject truck = Instantiate(lineParent.roadCreator.truckEnemy);
+        Vector3 truckV = new Vector3(0, 0.0f, 0);
+        truckV.y = truck.GetComponent<EnemyCar>().carY;
+        truckV.x -= lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Truck_Left";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject truckGameObj = new GameObject();
+        truckGameObj.gameObject.name = "Truck_Left";
+        truckGameObj.transform.parent = transform;
+        truckGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        truckGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        truck.transform.parent = truckGameObj.transform;
+        truck.transform.localPosition = truckV;
+        truck.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        truck.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        truckEnemy = ambulanceGameObj;
+        truckEnemy = truckGameObj;
 
-        leftRoadObstacle = ambulanceGameObj;
+        leftRoadObstacle = truckGameObj;
     }
 
 
@@ -988,26 +987,26 @@ public class BezierPoint : MonoBehaviour {
         if (rightRoadObstacle != null) {
             DestroyImmediate(rightRoadObstacle);
         }
-        GameObject ambulance = Instantiate(lineParent.roadCreator.truckEnemy);
-        Vector3 ambulanceV = new Vector3(0, 0.0f, 0);
-        ambulanceV.y = ambulance.GetComponent<EnemyCar>().carY;
-        ambulanceV.x += lineParent.roadCreator.roadWidth / 4;
+        GameObject truck = Instantiate(lineParent.roadCreator.truckEnemy);
+        Vector3 truckV = new Vector3(0, 0.0f, 0);
+        truckV.y = truck.GetComponent<EnemyCar>().carY;
+        truckV.x += lineParent.roadCreator.roadWidth / 4;
 
-        GameObject ambulanceGameObj = new GameObject();
-        ambulanceGameObj.gameObject.name = "Truck_Right";
-        ambulanceGameObj.transform.parent = transform;
-        ambulanceGameObj.transform.localPosition = new Vector3(0, 0, 0);
-        ambulanceGameObj.transform.rotation = transform.rotation;
+        GameObject truckGameObj = new GameObject();
+        truckGameObj.gameObject.name = "Truck_Right";
+        truckGameObj.transform.parent = transform;
+        truckGameObj.transform.localPosition = new Vector3(0, 0, 0);
+        truckGameObj.transform.rotation = transform.rotation;
 
-        ambulance.transform.parent = ambulanceGameObj.transform;
-        ambulance.transform.localPosition = ambulanceV;
-        ambulance.transform.localEulerAngles = new Vector3(0, 180, 0);
+        truck.transform.parent = truckGameObj.transform;
+        truck.transform.localPosition = truckV;
+        truck.transform.localEulerAngles = new Vector3(0, 180, 0);
 
-        ambulance.GetComponent<EnemyCar>().SetEnemyCar(id);
+        truck.GetComponent<EnemyCar>().SetEnemyCar(id);
 
-        truckEnemy = ambulanceGameObj;
+        truckEnemy = truckGameObj;
 
-        rightRoadObstacle = ambulanceGameObj;
+        rightRoadObstacle = truckGameObj;
     }
 
     public void DeleteTruck() {
