@@ -68,7 +68,7 @@ public class CarAttributes : MonoBehaviour
     /// <summary>
     /// Copies the per-skin tuning, then resets position, rotation, state and score for a fresh run.
     /// </summary>
-    public void InitCarAtributes(int id)
+    public void InitCarAttributes(int id)
     {
         minSpeed = minSpeedSkin[id];
         maxSpeed = maxSpeedSkin[id];
@@ -128,7 +128,7 @@ public class CarAttributes : MonoBehaviour
         isAccelerating = true;
     }
 
-    public void Break()
+    public void Brake()
     {
         isAccelerating = false;
     }

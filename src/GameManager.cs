@@ -280,7 +280,7 @@ public class GameManager : MonoBehaviour
 
     public void DoCarBrake()
     {
-        carManager.CarBreak();
+        carManager.CarBrake();
     }
 
     /// <summary>

@@ -64,7 +64,7 @@ public class MainCarManager : MonoBehaviour
     public void SetCar(int id)
     {
         currentCar = id;
-        carAttributes.InitCarAtributes(id);
+        carAttributes.InitCarAttributes(id);
         for(int i = 0; i < carSkin.Length; i++)
         {
             carSkin[i].gameObject.SetActive(false);
@@ -78,9 +78,9 @@ public class MainCarManager : MonoBehaviour
         carAttributes.Accelerate();
     }
 
-    public void CarBreak()
+    public void CarBrake()
     {
-        carAttributes.Break();
+        carAttributes.Brake();
     }
 
     public void CarTurnLeft(float multiplier)
