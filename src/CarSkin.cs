@@ -14,10 +14,10 @@ public class CarSkin : MonoBehaviour
 
     }
 
-    public void SetDependencies(CarAttributes c1,MainCarManager c2)
+    public void SetDependencies(CarAttributes attributes,MainCarManager manager)
     {
-        carAttributes = c1;
-        carManager = c2;
+        carAttributes = attributes;
+        carManager = manager;
     }
 
     void OnTriggerEnter(Collider coll)
