@@ -68,7 +68,6 @@ public class EnemyCar : MonoBehaviour
         // Pins the height to carY so slerping toward points at other heights cannot lift the car.
         currentPos.y = carY;
         transform.position = currentPos;
-        float currentDist = Vector3.Distance(currentPos, currentPointRotation);
         transform.rotation = Quaternion.Slerp(transform.rotation, lookAtRotation, Time.deltaTime * turnRotateSpeed);
         currentAngles = transform.localEulerAngles;
         currentAngles.x = 0f;
