@@ -29,11 +29,11 @@ public class LeaderboardsManager : MonoBehaviour
         // select Leaderboard ID based on device
         if (Application.platform == RuntimePlatform.Android)
         {
-            // Every platform other than Android, the editor included, uses the iOS leaderboard ID.
             currentLeaderboardID = leaderboardAndroidID;
         }
         else
         {
+            // Every platform other than Android, the editor included, uses the iOS leaderboard ID.
             currentLeaderboardID = leaderboardIOSID;
         }
 
